@@ -1,0 +1,28 @@
+using Ser.Areas.WorkOrder.Interfaces;
+using System.Web.Mvc;
+
+namespace Ser.Areas.WorkOrder.Controllers
+{
+    [AllowAnonymous]
+    public class PrintController : Controller
+    {
+        IPrintOrder ifc;
+        public PrintController(IPrintOrder _ifc)
+        {
+            ifc = _ifc;
+        }
+
+        public ActionResult WorkOrder(int id)
+        {
+            if (id > 0)
+            {
+                var vm = ifc.GetOrderVM(id);
+                if (vm != null)
+                {
+                    return View(vm);
+                }
+            }
+            return HttpNotFound();
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using AutoMapper;
+using Ser.Areas.WorkOrder.Models.Orders;
+using Ser.Interfaces.AutoMapper;
+using Ser.Models;
+
+namespace Ser.Areas.WorkOrder.Models.DisapprovedOrders
+{
+    /// <summary>
+    /// Pairs a Disapproved record with the detailed view of its order.
+    /// </summary>
+    public class DisapprovedIndexVM : ICustomMapps
+    {
+        public Disapproved Disapproved { get; set; }
+        public DetailedOrderVM OrderVM { get; set; }
+
+        /// <summary>
+        /// Needs the Order to DetailedOrderVM map registered before any Disapproved is mapped,
+        /// since DetailedOrderResolver calls it at map time.
+        /// </summary>
+        public void CreateMapp(IConfiguration configuration)
+        {
+            Mapper.CreateMap<Disapproved, DisapprovedIndexVM>()
+                .ForMember(d => d.Disapproved, o => o.ResolveUsing<DisapprovedResolver>())
+                .ForMember(d => d.OrderVM, o => o.ResolveUsing<DetailedOrderResolver>());
+        }
+
+
+        public class DisapprovedResolver : ValueResolver<Disapproved, Disapproved>
+        {
+            protected override Disapproved ResolveCore(Disapproved source)
+            {
+                // Passes the source through as is, so the view model holds the same entity, not a
+                // copy.
+                return source;
+            }
+        }
+
+        public class DetailedOrderResolver : ValueResolver<Disapproved, DetailedOrderVM>
+        {
+            protected override DetailedOrderVM ResolveCore(Disapproved source)
+            {
+                // source.Order must be loaded when this runs.
+                return Mapper.Map<Order, DetailedOrderVM>(source.Order);
+            }
+        }
+
+    }
+}
