@@ -23,12 +23,15 @@ namespace Ser.App_Start
 
             // Standard maps are created before custom ones, so a custom map for the same type pair
             // is configured after the plain one.
-            LoadStandardMapps(types);
+            Mapper.Initialize(cfg =>
+            {
+                LoadStandardMapps(types, cfg);
 
-            LoadCustomMapps(types);
+                LoadCustomMapps(types, cfg);
+            });
         }
 
-        private static void LoadStandardMapps(IEnumerable<Type> types)
+        private static void LoadStandardMapps(IEnumerable<Type> types, IMapperConfigurationExpression cfg)
         {
             // Each non-abstract class gets one map per closed IMapFrom interface, from its generic
             // argument to the class itself.
@@ -49,7 +52,7 @@ namespace Ser.App_Start
 
             foreach (var map in maps)
             {
-                Mapper.CreateMap(map.Source, map.Destination);
+                cfg.CreateMap(map.Source, map.Destination);
             }
         
         }
@@ -58,7 +61,7 @@ namespace Ser.App_Start
         /// ICustomMapps is internal, so types implementing it only are found here if they are
         /// public; each needs a parameterless constructor for Activator.
         /// </summary>
-        private static void LoadCustomMapps(IEnumerable<Type> types)
+        private static void LoadCustomMapps(IEnumerable<Type> types, IMapperConfigurationExpression cfg)
         {
             // A class is matched once per interface it implements, so a type with several
             // interfaces is instantiated and run several times.
@@ -73,7 +76,7 @@ namespace Ser.App_Start
 
             foreach (var map in customMaps)
             {
-                map.CreateMapp(Mapper.Configuration);
+                map.CreateMapp(cfg);
             }
 
         }

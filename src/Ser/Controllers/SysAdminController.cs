@@ -1,7 +1,8 @@
 using Microsoft.AspNet.Identity;
 using Microsoft.AspNet.Identity.Owin;
+using Ser.Logic;
 using Ser.Models;
-using Ser.Models.SysAdminVM;
+using static Ser.Models.SysAdminVM;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -70,6 +71,69 @@ namespace Ser.Controllers
                 EmailController.Test(to);
             }
             return RedirectToAction("Index");
+        }
+
+        // USERS
+        public ActionResult UserIndex()
+        {
+            return View(UserManager.Users.ToList());
+        }
+
+        public async Task<ActionResult> UserEdit(int id)
+        {
+            var user = await UserManager.FindByIdAsync(id);
+            if (user == null)
+            {
+                return HttpNotFound();
+            }
+            var userRoles = await UserManager.GetRolesAsync(user.Id);
+            LPartner lPartner = new LPartner();
+            int? partnerId = lPartner.GetPartnerUserId(user.Id);
+            ViewBag.PartnerId = new SelectList(lPartner.GetDropDown(), "Id", "Name", partnerId);
+            return View(new EditUserViewModel()
+            {
+                Id = user.Id,
+                Email = user.Email,
+                Name = user.Name,
+                Contact = user.Contact,
+                UserName = user.UserName,
+                PartnerId = partnerId,
+                RolesList = RoleManager.Roles.ToList().Select(x => new SelectListItem() { Selected = userRoles.Contains(x.Name), Text = x.Name, Value = x.Name })
+            });
+        }
+
+        [HttpPost]
+        [ValidateAntiForgeryToken]
+        public async Task<ActionResult> UserEdit([Bind(Include = "Email,Id,Name,Contact,UserName,PartnerId")] EditUserViewModel editUser, params string[] selectedRole)
+        {
+            var user = await UserManager.FindByIdAsync(editUser.Id);
+            if (user == null)
+            {
+                return HttpNotFound();
+            }
+            if (ModelState.IsValid)
+            {
+                user.Email = editUser.Email;
+                user.Name = editUser.Name;
+                user.Contact = editUser.Contact;
+                user.UserName = editUser.UserName;
+                var result = await UserManager.UpdateAsync(user);
+                if (result.Succeeded)
+                {
+                    selectedRole = selectedRole ?? new string[] { };
+                    var userRoles = await UserManager.GetRolesAsync(user.Id);
+                    await UserManager.AddToRolesAsync(user.Id, selectedRole.Except(userRoles).ToArray());
+                    await UserManager.RemoveFromRolesAsync(user.Id, userRoles.Except(selectedRole).ToArray());
+                    new LPartner().UpdateUserToPartner(user.Id, editUser.PartnerId);
+                    TempData["Mes"] = Ress.Ress.Sucess;
+                    return RedirectToAction("UserIndex");
+                }
+                ModelState.AddModelError("", result.Errors.First());
+            }
+            var roles = await UserManager.GetRolesAsync(user.Id);
+            editUser.RolesList = RoleManager.Roles.ToList().Select(x => new SelectListItem() { Selected = roles.Contains(x.Name), Text = x.Name, Value = x.Name });
+            ViewBag.PartnerId = new SelectList(new LPartner().GetDropDown(), "Id", "Name", editUser.PartnerId);
+            return View(editUser);
         }
 
         // ROLES

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
-using Resources;
 using Ser.Models;
 using Microsoft.AspNet.Identity;
 using Ser.Extensions;

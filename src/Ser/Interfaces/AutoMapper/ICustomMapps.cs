@@ -7,6 +7,6 @@ namespace Ser.Interfaces.AutoMapper
     /// </summary>
     interface ICustomMapps
     {
-        void CreateMapp(IConfiguration configuration);
+        void CreateMapp(IMapperConfigurationExpression configuration);
     }
 }

@@ -1,4 +1,4 @@
-using Ser.Areas.WorkOrder.Logic.Resolvers;
+using static Ser.Areas.WorkOrder.Logic.Resolvers;
 using Ser.Areas.WorkOrder.Models.Orders;
 using Ser.Interfaces.AutoMapper;
 using System;
@@ -76,20 +76,20 @@ namespace Ser.Models.HomeVM
         /// AutoMapper's name convention, so renaming a property here or on Order can silently leave
         /// it at its default.
         /// </summary>
-        public void CreateMapp(AutoMapper.IConfiguration configuration)
+        public void CreateMapp(AutoMapper.IMapperConfigurationExpression configuration)
         {
             // Each resolver fills one display field from the Order. A resolver that fails throws
             // during mapping, so the whole page fails, not just that field.
-            AutoMapper.Mapper.CreateMap<Order, SignOrderVM>()
+            configuration.CreateMap<Order, SignOrderVM>()
                 .ForMember(d => d.ServiceName, o => o.MapFrom(x => x.Service.Name))
-                .ForMember(d => d.EnteredByName, o => o.ResolveUsing<EnteredByResolver>())
-                .ForMember(d => d.OnTheCaseName, o => o.ResolveUsing<OnTheCaseResolver>())
-                .ForMember(d => d.FinishedByName, o => o.ResolveUsing<FinishedByResolver>())
-                .ForMember(d => d.Materials, o => o.ResolveUsing<MaterialNamesResolver>())
-                .ForMember(d => d.PriceVM, o => o.ResolveUsing<PriceVMResolver>())
-                .ForMember(d => d.TotalTotal, o => o.ResolveUsing<TotalTotalResolver>())
-                .ForMember(d => d.CompanyDetails, o => o.ResolveUsing<CompanyDetailsResollver>())
-                .ForMember(d => d.MadeVM, o => o.ResolveUsing<MadeVMResolver>())
+                .ForMember(d => d.EnteredByName, o => o.MapFrom<EnteredByResolver>())
+                .ForMember(d => d.OnTheCaseName, o => o.MapFrom<OnTheCaseResolver>())
+                .ForMember(d => d.FinishedByName, o => o.MapFrom<FinishedByResolver>())
+                .ForMember(d => d.Materials, o => o.MapFrom<MaterialNamesResolver>())
+                .ForMember(d => d.PriceVM, o => o.MapFrom<PriceVMResolver>())
+                .ForMember(d => d.TotalTotal, o => o.MapFrom<TotalTotalResolver>())
+                .ForMember(d => d.CompanyDetails, o => o.MapFrom<CompanyDetailsResollver>())
+                .ForMember(d => d.MadeVM, o => o.MapFrom<MadeVMResolver>())
                 ;
         }
     }

@@ -24,11 +24,11 @@ namespace Ser.Models.PartnerPortalVM
         /// Registers both directions so an order can be shown in this form and the form copied back
         /// into a new Order.
         /// </summary>
-        public void CreateMapp(IConfiguration configuration)
+        public void CreateMapp(IMapperConfigurationExpression configuration)
         {
-            Mapper.CreateMap<Order, NewOrderPartnerPortalVM>();
+            configuration.CreateMap<Order, NewOrderPartnerPortalVM>();
             // Section has no matching member on Order, so it is not carried over by this map.
-            Mapper.CreateMap<NewOrderPartnerPortalVM, Order>();
+            configuration.CreateMap<NewOrderPartnerPortalVM, Order>();
         }
     }
 }

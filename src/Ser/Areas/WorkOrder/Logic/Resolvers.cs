@@ -19,8 +19,8 @@ namespace Ser.Areas.WorkOrder.Logic {
         /// Yields an empty string, not null, when no one cancelled the order or the stored id is
         /// zero or negative.
         /// </summary>
-        public class StornoByResolver : ValueResolver<Order, string> {
-            protected override string ResolveCore(Order source) {
+        public class StornoByResolver : IValueResolver<Order, object, string> {
+            public string Resolve(Order source, object destination, string destMember, ResolutionContext context) {
                 if (source.StornoBy!=null && source.StornoBy>0) {
                     LIdentity lIdentity = new LIdentity();
                     return lIdentity.GetName(source.StornoBy.Value);
@@ -33,8 +33,8 @@ namespace Ser.Areas.WorkOrder.Logic {
         /// True while at least one rejection of this order is still unresolved; opens its own
         /// DataContext, so each mapped order costs a separate query.
         /// </summary>
-        public class DisapprovedResolver : ValueResolver<Order, bool> {
-            protected override bool ResolveCore(Order source) {
+        public class DisapprovedResolver : IValueResolver<Order, object, bool> {
+            public bool Resolve(Order source, object destination, bool destMember, ResolutionContext context) {
                 DataContext db = new DataContext();
                 int itemCount = db.Disapproved.Where(x => x.OrderId == source.OrderId && x.Resolved == false).Count();
                 if (itemCount > 0) {
@@ -47,21 +47,21 @@ namespace Ser.Areas.WorkOrder.Logic {
         /// <summary>
         /// Ignores the order and stamps the current local date with no time part.
         /// </summary>
-        public class TodayResolver : ValueResolver<Order, DateTime> {
-            protected override DateTime ResolveCore(Order source) {
+        public class TodayResolver : IValueResolver<Order, object, DateTime> {
+            public DateTime Resolve(Order source, object destination, DateTime destMember, ResolutionContext context) {
                 return DateTime.Today.Date;
             }
         }
 
-        public class ServiceDropDownResolver : ValueResolver<Order, List<DropDown>> {
-            protected override List<DropDown> ResolveCore(Order source) {
+        public class ServiceDropDownResolver : IValueResolver<Order, object, List<DropDown>> {
+            public List<DropDown> Resolve(Order source, object destination, List<DropDown> destMember, ResolutionContext context) {
                 LService lService = new LService();
                 return lService.GetDropDown(source.ServiceId);
             }
         }
 
-        public class ShowFinancesResolver : ValueResolver<Order, bool> {
-            protected override bool ResolveCore(Order source) {
+        public class ShowFinancesResolver : IValueResolver<Order, object, bool> {
+            public bool Resolve(Order source, object destination, bool destMember, ResolutionContext context) {
                 if (source != null && source.Partner != null) {
                     return source.Partner.ShowFinances;
                 }
@@ -72,8 +72,8 @@ namespace Ser.Areas.WorkOrder.Logic {
         /// <summary>
         /// EnteredBy is not nullable, so the name lookup always runs.
         /// </summary>
-        public class EnteredByResolver : ValueResolver<Order, string> {
-            protected override string ResolveCore(Order source) {
+        public class EnteredByResolver : IValueResolver<Order, object, string> {
+            public string Resolve(Order source, object destination, string destMember, ResolutionContext context) {
                 LIdentity lIdentity = new LIdentity();
                 return lIdentity.GetName(source.EnteredBy);
             }
@@ -82,8 +82,8 @@ namespace Ser.Areas.WorkOrder.Logic {
         /// <summary>
         /// Null rather than an empty string when nobody is assigned, unlike StornoByResolver.
         /// </summary>
-        public class OnTheCaseResolver : ValueResolver<Order, string> {
-            protected override string ResolveCore(Order source) {
+        public class OnTheCaseResolver : IValueResolver<Order, object, string> {
+            public string Resolve(Order source, object destination, string destMember, ResolutionContext context) {
                 if (source.OnTheCase != null) {
                     LIdentity lIdentity = new LIdentity();
                     return lIdentity.GetName(source.OnTheCase.Value);
@@ -92,8 +92,8 @@ namespace Ser.Areas.WorkOrder.Logic {
             }
         }
 
-        public class FinishedByResolver : ValueResolver<Order, string> {
-            protected override string ResolveCore(Order source) {
+        public class FinishedByResolver : IValueResolver<Order, object, string> {
+            public string Resolve(Order source, object destination, string destMember, ResolutionContext context) {
                 if (source.FinishedBy != null) {
                     LIdentity lIdentity = new LIdentity();
                     return lIdentity.GetName(source.FinishedBy.Value);
@@ -106,8 +106,8 @@ namespace Ser.Areas.WorkOrder.Logic {
         /// Returns null instead of an empty list when nothing was recorded, so views must check for
         /// null.
         /// </summary>
-        public class MadeVMResolver : ValueResolver<Order, List<WhatWasMadeVM>> {
-            protected override List<WhatWasMadeVM> ResolveCore(Order source) {
+        public class MadeVMResolver : IValueResolver<Order, object, List<WhatWasMadeVM>> {
+            public List<WhatWasMadeVM> Resolve(Order source, object destination, List<WhatWasMadeVM> destMember, ResolutionContext context) {
                 if (source.Made != null && source.Made.Count() > 0) {
                     return Mapper.Map<ICollection<OrderWhatWasMade>, List<WhatWasMadeVM>>(source.Made);
                 }
@@ -118,8 +118,8 @@ namespace Ser.Areas.WorkOrder.Logic {
         /// <summary>
         /// Each material becomes a drop-down entry with Piece as its Id and Name as its text.
         /// </summary>
-        public class MaterialNamesResolver : ValueResolver<Order, List<DropDown>> {
-            protected override List<DropDown> ResolveCore(Order source) {
+        public class MaterialNamesResolver : IValueResolver<Order, object, List<DropDown>> {
+            public List<DropDown> Resolve(Order source, object destination, List<DropDown> destMember, ResolutionContext context) {
                 if (source.Material != null && source.Material.Count() > 0) {
                     List<DropDown> materialNames = new List<DropDown>();
                     foreach (var item in source.Material) {
@@ -139,8 +139,8 @@ namespace Ser.Areas.WorkOrder.Logic {
         /// Sums the hours of all work items; the hourly rate comes from the price list for this
         /// order. Null when there is no work.
         /// </summary>
-        public class PriceVMResolver : ValueResolver<Order, PriceForOrderVM> {
-            protected override PriceForOrderVM ResolveCore(Order source) {
+        public class PriceVMResolver : IValueResolver<Order, object, PriceForOrderVM> {
+            public PriceForOrderVM Resolve(Order source, object destination, PriceForOrderVM destMember, ResolutionContext context) {
                 if (source.Made != null && source.Made.Count > 0) {
 
                     LPriceList lPriceList = new LPriceList();
@@ -161,8 +161,8 @@ namespace Ser.Areas.WorkOrder.Logic {
         /// A stored Total overrides the calculation. Otherwise total = hours × hourly rate +
         /// arrival fee; e.g. 2.5 h at 40 with arrival 15 gives 115.
         /// </summary>
-        public class TotalTotalResolver : ValueResolver<Order, decimal> {
-            protected override decimal ResolveCore(Order source) {
+        public class TotalTotalResolver : IValueResolver<Order, object, decimal> {
+            public decimal Resolve(Order source, object destination, decimal destMember, ResolutionContext context) {
                 if (source.Made != null && source.Made.Count > 0) {
                     LPriceList lPriceList = new LPriceList();
                     decimal cHours = 0;
@@ -191,8 +191,8 @@ namespace Ser.Areas.WorkOrder.Logic {
         /// <summary>
         /// Same company details for every order, independent of the source.
         /// </summary>
-        public class CompanyDetailsResollver : ValueResolver<Order, List<string>> {
-            protected override List<string> ResolveCore(Order source) {
+        public class CompanyDetailsResollver : IValueResolver<Order, object, List<string>> {
+            public List<string> Resolve(Order source, object destination, List<string> destMember, ResolutionContext context) {
                 return LApp.StaticGetCompanyDetails();
             }
         }

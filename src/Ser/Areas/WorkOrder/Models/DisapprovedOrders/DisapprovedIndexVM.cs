@@ -17,17 +17,17 @@ namespace Ser.Areas.WorkOrder.Models.DisapprovedOrders
         /// Needs the Order to DetailedOrderVM map registered before any Disapproved is mapped,
         /// since DetailedOrderResolver calls it at map time.
         /// </summary>
-        public void CreateMapp(IConfiguration configuration)
+        public void CreateMapp(IMapperConfigurationExpression configuration)
         {
-            Mapper.CreateMap<Disapproved, DisapprovedIndexVM>()
-                .ForMember(d => d.Disapproved, o => o.ResolveUsing<DisapprovedResolver>())
-                .ForMember(d => d.OrderVM, o => o.ResolveUsing<DetailedOrderResolver>());
+            configuration.CreateMap<Disapproved, DisapprovedIndexVM>()
+                .ForMember(d => d.Disapproved, o => o.MapFrom<DisapprovedResolver>())
+                .ForMember(d => d.OrderVM, o => o.MapFrom<DetailedOrderResolver>());
         }
 
 
-        public class DisapprovedResolver : ValueResolver<Disapproved, Disapproved>
+        public class DisapprovedResolver : IValueResolver<Disapproved, object, Disapproved>
         {
-            protected override Disapproved ResolveCore(Disapproved source)
+            public Disapproved Resolve(Disapproved source, object destination, Disapproved destMember, ResolutionContext context)
             {
                 // Passes the source through as is, so the view model holds the same entity, not a
                 // copy.
@@ -35,9 +35,9 @@ namespace Ser.Areas.WorkOrder.Models.DisapprovedOrders
             }
         }
 
-        public class DetailedOrderResolver : ValueResolver<Disapproved, DetailedOrderVM>
+        public class DetailedOrderResolver : IValueResolver<Disapproved, object, DetailedOrderVM>
         {
-            protected override DetailedOrderVM ResolveCore(Disapproved source)
+            public DetailedOrderVM Resolve(Disapproved source, object destination, DetailedOrderVM destMember, ResolutionContext context)
             {
                 // source.Order must be loaded when this runs.
                 return Mapper.Map<Order, DetailedOrderVM>(source.Order);

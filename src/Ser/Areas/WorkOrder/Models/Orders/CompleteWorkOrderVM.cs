@@ -1,5 +1,5 @@
 using AutoMapper;
-using Ser.Areas.WorkOrder.Logic.Resolvers;
+using static Ser.Areas.WorkOrder.Logic.Resolvers;
 using Ser.Interfaces.AutoMapper;
 using Ser.Models;
 using Ser.Models.MyHelpers;
@@ -120,19 +120,19 @@ namespace Ser.Areas.WorkOrder.Models.Orders
         [Display(Name = "DontSendEmail", ResourceType = typeof(Ress.Ress))]
         public bool DontSendEmail { get; set; }
 
-        public void CreateMapp(IConfiguration configuration)
+        public void CreateMapp(IMapperConfigurationExpression configuration)
         {
             // The names EnteredBy, OnTheCase and FinishedBy also exist on Order. The ForMember
             // resolvers replace the default by-name copy with resolved values.
-            Mapper.CreateMap<Order, CompleteWorkOrderVM>()
+            configuration.CreateMap<Order, CompleteWorkOrderVM>()
                   .ForMember(d => d.ServiceName, o => o.MapFrom(x => x.Service.Name))
-                  .ForMember(d => d.Service, o => o.ResolveUsing<ServiceDropDownResolver>())
+                  .ForMember(d => d.Service, o => o.MapFrom<ServiceDropDownResolver>())
                   .ForMember(d => d.PartnerFriendlyName, o => o.MapFrom(x => x.Partner.FriendlyName))
-                  .ForMember(d => d.EnteredBy, o => o.ResolveUsing<EnteredByResolver>())
-                  .ForMember(d => d.OnTheCase, o => o.ResolveUsing<OnTheCaseResolver>())
-                  .ForMember(d => d.FinishedBy, o => o.ResolveUsing<FinishedByResolver>())
-                  .ForMember(d => d.MadeVM, o => o.ResolveUsing<MadeVMResolver>())
-                  .ForMember(d => d.MaterialNames, o => o.ResolveUsing<MaterialNamesResolver>())
+                  .ForMember(d => d.EnteredBy, o => o.MapFrom<EnteredByResolver>())
+                  .ForMember(d => d.OnTheCase, o => o.MapFrom<OnTheCaseResolver>())
+                  .ForMember(d => d.FinishedBy, o => o.MapFrom<FinishedByResolver>())
+                  .ForMember(d => d.MadeVM, o => o.MapFrom<MadeVMResolver>())
+                  .ForMember(d => d.MaterialNames, o => o.MapFrom<MaterialNamesResolver>())
                   ;
         }
     }

@@ -1,5 +1,5 @@
 using AutoMapper;
-using Ser.Areas.WorkOrder.Logic.Resolvers;
+using static Ser.Areas.WorkOrder.Logic.Resolvers;
 using Ser.Interfaces.AutoMapper;
 using Ser.Models;
 using Ser.Models.MyHelpers;
@@ -99,21 +99,21 @@ namespace Ser.Areas.WorkOrder.Models.Orders
         [Display(Name = "Invoice", ResourceType = typeof(Ress.Ress))]
         public string Invoice { get; set; }
 
-        public void CreateMapp(IConfiguration configuration)
+        public void CreateMapp(IMapperConfigurationExpression configuration)
         {
             // Service.Name and Partner.FriendlyName are read through navigation properties, so
             // Service and Partner must be loaded on the Order being mapped.
-            Mapper.CreateMap<Order, DetailedOrderVM>()
+            configuration.CreateMap<Order, DetailedOrderVM>()
                 .ForMember(d => d.ServiceName, o => o.MapFrom(x => x.Service.Name))
                 .ForMember(d => d.PartnerFriendlyName, o => o.MapFrom(x => x.Partner.FriendlyName))
-                .ForMember(d => d.EnteredBy, o => o.ResolveUsing<EnteredByResolver>())
-                .ForMember(d => d.OnTheCase, o => o.ResolveUsing<OnTheCaseResolver>())
-                .ForMember(d => d.FinishedBy, o => o.ResolveUsing<FinishedByResolver>())
-                .ForMember(d => d.MaterialNames, o => o.ResolveUsing<MaterialNamesResolver>())
-                .ForMember(d => d.PriceVM, o => o.ResolveUsing<PriceVMResolver>())
-                .ForMember(d => d.TotalTotal, o => o.ResolveUsing<TotalTotalResolver>())
-                .ForMember(d => d.MadeVM, o => o.ResolveUsing<MadeVMResolver>())
-                .ForMember(d => d.ShowFinances, o => o.ResolveUsing<ShowFinancesResolver>());
+                .ForMember(d => d.EnteredBy, o => o.MapFrom<EnteredByResolver>())
+                .ForMember(d => d.OnTheCase, o => o.MapFrom<OnTheCaseResolver>())
+                .ForMember(d => d.FinishedBy, o => o.MapFrom<FinishedByResolver>())
+                .ForMember(d => d.MaterialNames, o => o.MapFrom<MaterialNamesResolver>())
+                .ForMember(d => d.PriceVM, o => o.MapFrom<PriceVMResolver>())
+                .ForMember(d => d.TotalTotal, o => o.MapFrom<TotalTotalResolver>())
+                .ForMember(d => d.MadeVM, o => o.MapFrom<MadeVMResolver>())
+                .ForMember(d => d.ShowFinances, o => o.MapFrom<ShowFinancesResolver>());
         }
     }
 }

@@ -115,18 +115,18 @@ namespace Ser.Areas.WorkOrder.Models.Orders
         /// Members not named here map by matching names, such as Title, Fault, Total, Invoice and
         /// StornoReason.
         /// </summary>
-        public void CreateMapp(AutoMapper.IConfiguration configuration)
+        public void CreateMapp(AutoMapper.IMapperConfigurationExpression configuration)
         {
-            AutoMapper.Mapper.CreateMap<Ser.Models.Order, ListCanceledVM>()
+            configuration.CreateMap<Ser.Models.Order, ListCanceledVM>()
                   .ForMember(d => d.ServiceName, o => o.MapFrom(x => x.Service.Name))
                   .ForMember(d => d.PartnerFriendlyName, o => o.MapFrom(x => x.Partner.FriendlyName))
-                  .ForMember(d => d.EnteredBy, o => o.ResolveUsing<Areas.WorkOrder.Logic.Resolvers.EnteredByResolver>())
-                  .ForMember(d => d.OnTheCase, o => o.ResolveUsing<Areas.WorkOrder.Logic.Resolvers.OnTheCaseResolver>())
-                  .ForMember(d => d.FinishedBy, o => o.ResolveUsing<Areas.WorkOrder.Logic.Resolvers.FinishedByResolver>())
-                  .ForMember(d => d.MaterialNames, o => o.ResolveUsing<Areas.WorkOrder.Logic.Resolvers.MaterialNamesResolver>())
-                  .ForMember(d => d.Disapproved, o => o.ResolveUsing<Areas.WorkOrder.Logic.Resolvers.DisapprovedResolver>())
-                  .ForMember(d => d.StornoByName, o => o.ResolveUsing<Areas.WorkOrder.Logic.Resolvers.StornoByResolver>())
-                  .ForMember(d => d.MadeVM, o => o.ResolveUsing<Areas.WorkOrder.Logic.Resolvers.MadeVMResolver>());
+                  .ForMember(d => d.EnteredBy, o => o.MapFrom<Areas.WorkOrder.Logic.Resolvers.EnteredByResolver>())
+                  .ForMember(d => d.OnTheCase, o => o.MapFrom<Areas.WorkOrder.Logic.Resolvers.OnTheCaseResolver>())
+                  .ForMember(d => d.FinishedBy, o => o.MapFrom<Areas.WorkOrder.Logic.Resolvers.FinishedByResolver>())
+                  .ForMember(d => d.MaterialNames, o => o.MapFrom<Areas.WorkOrder.Logic.Resolvers.MaterialNamesResolver>())
+                  .ForMember(d => d.Disapproved, o => o.MapFrom<Areas.WorkOrder.Logic.Resolvers.DisapprovedResolver>())
+                  .ForMember(d => d.StornoByName, o => o.MapFrom<Areas.WorkOrder.Logic.Resolvers.StornoByResolver>())
+                  .ForMember(d => d.MadeVM, o => o.MapFrom<Areas.WorkOrder.Logic.Resolvers.MadeVMResolver>());
         }
 
     }

@@ -102,20 +102,20 @@ namespace Ser.Areas.WorkOrder.Models.Orders
         /// Registers on the static Mapper and ignores the configuration passed in. The resolvers
         /// run once per order mapped, so a long list means many resolver calls.
         /// </summary>
-        public void CreateMapp(AutoMapper.IConfiguration configuration)
+        public void CreateMapp(AutoMapper.IMapperConfigurationExpression configuration)
         {
-            AutoMapper.Mapper.CreateMap<Ser.Models.Order, ListOrdersVM>()
+            configuration.CreateMap<Ser.Models.Order, ListOrdersVM>()
                   .ForMember(d => d.ServiceName, o => o.MapFrom(x => x.Service.Name))
                   .ForMember(d => d.PartnerFriendlyName, o => o.MapFrom(x => x.Partner.FriendlyName))
-                  .ForMember(d => d.EnteredBy, o => o.ResolveUsing<Areas.WorkOrder.Logic.Resolvers.EnteredByResolver>())
-                  .ForMember(d => d.OnTheCase, o => o.ResolveUsing<Areas.WorkOrder.Logic.Resolvers.OnTheCaseResolver>())
-                  .ForMember(d => d.FinishedBy, o => o.ResolveUsing<Areas.WorkOrder.Logic.Resolvers.FinishedByResolver>())
-                  .ForMember(d => d.MaterialNames, o => o.ResolveUsing<Areas.WorkOrder.Logic.Resolvers.MaterialNamesResolver>())
-                  .ForMember(d => d.PriceVM, o => o.ResolveUsing<Areas.WorkOrder.Logic.Resolvers.PriceVMResolver>())
-                  .ForMember(d => d.TotalTotal, o => o.ResolveUsing<Areas.WorkOrder.Logic.Resolvers.TotalTotalResolver>())
-                  .ForMember(d => d.Disapproved, o => o.ResolveUsing<Areas.WorkOrder.Logic.Resolvers.DisapprovedResolver>())
-                  .ForMember(d => d.MadeVM, o => o.ResolveUsing<Areas.WorkOrder.Logic.Resolvers.MadeVMResolver>())
-                  .ForMember(d => d.ShowFinances, o => o.ResolveUsing<Areas.WorkOrder.Logic.Resolvers.ShowFinancesResolver>());
+                  .ForMember(d => d.EnteredBy, o => o.MapFrom<Areas.WorkOrder.Logic.Resolvers.EnteredByResolver>())
+                  .ForMember(d => d.OnTheCase, o => o.MapFrom<Areas.WorkOrder.Logic.Resolvers.OnTheCaseResolver>())
+                  .ForMember(d => d.FinishedBy, o => o.MapFrom<Areas.WorkOrder.Logic.Resolvers.FinishedByResolver>())
+                  .ForMember(d => d.MaterialNames, o => o.MapFrom<Areas.WorkOrder.Logic.Resolvers.MaterialNamesResolver>())
+                  .ForMember(d => d.PriceVM, o => o.MapFrom<Areas.WorkOrder.Logic.Resolvers.PriceVMResolver>())
+                  .ForMember(d => d.TotalTotal, o => o.MapFrom<Areas.WorkOrder.Logic.Resolvers.TotalTotalResolver>())
+                  .ForMember(d => d.Disapproved, o => o.MapFrom<Areas.WorkOrder.Logic.Resolvers.DisapprovedResolver>())
+                  .ForMember(d => d.MadeVM, o => o.MapFrom<Areas.WorkOrder.Logic.Resolvers.MadeVMResolver>())
+                  .ForMember(d => d.ShowFinances, o => o.MapFrom<Areas.WorkOrder.Logic.Resolvers.ShowFinancesResolver>());
         }
     }
 }

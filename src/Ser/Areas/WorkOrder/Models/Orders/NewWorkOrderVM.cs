@@ -47,14 +47,14 @@ namespace Ser.Areas.WorkOrder.Models.Orders
 
 
 
-        public void CreateMapp(AutoMapper.IConfiguration configuration)
+        public void CreateMapp(AutoMapper.IMapperConfigurationExpression configuration)
         {
             // Only the service dropdown needs a resolver. Partner is not mapped forward, so a view
             // that needs the partner name must set it itself.
-            AutoMapper.Mapper.CreateMap<Ser.Models.Order, NewWorkOrderVM>()
-                .ForMember(d => d.Service, o => o.ResolveUsing<Areas.WorkOrder.Logic.Resolvers.ServiceDropDownResolver>());
+            configuration.CreateMap<Ser.Models.Order, NewWorkOrderVM>()
+                .ForMember(d => d.Service, o => o.MapFrom<Areas.WorkOrder.Logic.Resolvers.ServiceDropDownResolver>());
             // Ignoring the navigations leaves the ids as the only link that is written back.
-            AutoMapper.Mapper.CreateMap<NewWorkOrderVM,Ser.Models.Order>()
+            configuration.CreateMap<NewWorkOrderVM,Ser.Models.Order>()
                 .ForMember(d => d.Partner, o => o.Ignore())
                 .ForMember(d => d.Service, o => o.Ignore());
         }

@@ -85,16 +85,16 @@ namespace Ser.Areas.WorkOrder.Models.Orders
 
 
 
-        public void CreateMapp(AutoMapper.IConfiguration configuration)
+        public void CreateMapp(AutoMapper.IMapperConfigurationExpression configuration)
         {
-            AutoMapper.Mapper.CreateMap<Ser.Models.Order, OneStepVM>()
-                .ForMember(d => d.Service, o => o.ResolveUsing<Areas.WorkOrder.Logic.Resolvers.ServiceDropDownResolver>())
-                .ForMember(d => d.ForDate, o => o.ResolveUsing<Areas.WorkOrder.Logic.Resolvers.TodayResolver>())
-                .ForMember(d => d.MadeVM, o => o.ResolveUsing<Areas.WorkOrder.Logic.Resolvers.MadeVMResolver>())
+            configuration.CreateMap<Ser.Models.Order, OneStepVM>()
+                .ForMember(d => d.Service, o => o.MapFrom<Areas.WorkOrder.Logic.Resolvers.ServiceDropDownResolver>())
+                .ForMember(d => d.ForDate, o => o.MapFrom<Areas.WorkOrder.Logic.Resolvers.TodayResolver>())
+                .ForMember(d => d.MadeVM, o => o.MapFrom<Areas.WorkOrder.Logic.Resolvers.MadeVMResolver>())
                 .ForMember(d => d.Partner, o => o.MapFrom(x => x.Partner.FriendlyName));
             // The navigation properties are ignored so that a string or a list is never mapped
             // onto them. Only the ids link the order to its service and partner.
-            AutoMapper.Mapper.CreateMap<OneStepVM,Ser.Models.Order>()
+            configuration.CreateMap<OneStepVM,Ser.Models.Order>()
                 .ForMember(d => d.Partner, o => o.Ignore())
                 .ForMember(d => d.Service, o => o.Ignore());
         }

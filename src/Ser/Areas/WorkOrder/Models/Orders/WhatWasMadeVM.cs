@@ -36,9 +36,9 @@ namespace Ser.Areas.WorkOrder.Models.Orders
         /// <summary>
         /// Maps only from the stored record. Saving edits back needs its own mapping.
         /// </summary>
-        public void CreateMapp(AutoMapper.IConfiguration configuration)
+        public void CreateMapp(AutoMapper.IMapperConfigurationExpression configuration)
         {
-            AutoMapper.Mapper.CreateMap<Ser.Models.OrderWhatWasMade, WhatWasMadeVM>()
+            configuration.CreateMap<Ser.Models.OrderWhatWasMade, WhatWasMadeVM>()
                    .ForMember(d => d.Index, o => o.Ignore());
         }
 

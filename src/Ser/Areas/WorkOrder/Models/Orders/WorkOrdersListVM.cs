@@ -1,6 +1,6 @@
 using AutoMapper;
 using Ress;
-using Ser.Areas.WorkOrder.Logic.Resolvers;
+using static Ser.Areas.WorkOrder.Logic.Resolvers;
 using Ser.Interfaces.AutoMapper;
 using Ser.Models;
 using Ser.Models.MyHelpers;
@@ -78,17 +78,17 @@ namespace Ser.Areas.WorkOrder.Models.Orders
         /// The configuration argument goes unused; the map is registered on the static Mapper.
         /// Members not listed here, such as ServiceId or Title, map by matching name.
         /// </summary>
-        public void CreateMapp(IConfiguration configuration)
+        public void CreateMapp(IMapperConfigurationExpression configuration)
         {
             // Service.Name and Partner.FriendlyName are flattened from navigation properties, so
             // these must be loaded or lazily loadable when mapping runs.
-            Mapper.CreateMap<Order, WorkOrdersListVM>()
+            configuration.CreateMap<Order, WorkOrdersListVM>()
                 .ForMember(d => d.ServiceName, o => o.MapFrom(x => x.Service.Name))
                 .ForMember(d => d.PartnerFriendlyName, o => o.MapFrom(x => x.Partner.FriendlyName))
-                .ForMember(d => d.EnteredBy, o => o.ResolveUsing<EnteredByResolver>())
-                .ForMember(d => d.OnTheCase, o => o.ResolveUsing<OnTheCaseResolver>())
-                .ForMember(d => d.FinishedBy, o => o.ResolveUsing<FinishedByResolver>())
-                .ForMember(d => d.MaterialNames, o => o.ResolveUsing<MaterialNamesResolver>());
+                .ForMember(d => d.EnteredBy, o => o.MapFrom<EnteredByResolver>())
+                .ForMember(d => d.OnTheCase, o => o.MapFrom<OnTheCaseResolver>())
+                .ForMember(d => d.FinishedBy, o => o.MapFrom<FinishedByResolver>())
+                .ForMember(d => d.MaterialNames, o => o.MapFrom<MaterialNamesResolver>());
         }
     }
 }

@@ -1,5 +1,5 @@
 using AutoMapper;
-using Ser.Areas.WorkOrder.Logic.Resolvers;
+using static Ser.Areas.WorkOrder.Logic.Resolvers;
 using Ser.Interfaces.AutoMapper;
 using Ser.Models;
 using Ser.Models.MyHelpers;
@@ -82,21 +82,21 @@ namespace Ser.Areas.WorkOrder.Models.Print
         /// so to match the type.
         /// </summary>
         public List<string> CompanyDetails { get; set; }
-        public void CreateMapp(IConfiguration configuration)
+        public void CreateMapp(IMapperConfigurationExpression configuration)
         {
             // Members without a ForMember, such as OrderId, Title, Fault, ForDate, Total and
             // Arrival, are filled by AutoMapper matching names on Order. Renaming either side
             // silently leaves the view value at its default.
-            Mapper.CreateMap<Order, PrintOrderDetailsVM>()
+            configuration.CreateMap<Order, PrintOrderDetailsVM>()
                 .ForMember(d => d.ServiceName, o => o.MapFrom(x => x.Service.Name))
-                .ForMember(d => d.EnteredByName, o => o.ResolveUsing<EnteredByResolver>())
-                .ForMember(d => d.OnTheCaseName, o => o.ResolveUsing<OnTheCaseResolver>())
-                .ForMember(d => d.FinishedByName, o => o.ResolveUsing<FinishedByResolver>())
-                .ForMember(d => d.Materials, o => o.ResolveUsing<MaterialNamesResolver>())
-                .ForMember(d => d.PriceVM, o => o.ResolveUsing<PriceVMResolver>())
-                .ForMember(d => d.TotalTotal, o => o.ResolveUsing<TotalTotalResolver>())
-                .ForMember(d=>d.CompanyDetails,o=>o.ResolveUsing<CompanyDetailsResollver>())
-                .ForMember(d=>d.MadeVM,o=>o.ResolveUsing<MadeVMResolver>())
+                .ForMember(d => d.EnteredByName, o => o.MapFrom<EnteredByResolver>())
+                .ForMember(d => d.OnTheCaseName, o => o.MapFrom<OnTheCaseResolver>())
+                .ForMember(d => d.FinishedByName, o => o.MapFrom<FinishedByResolver>())
+                .ForMember(d => d.Materials, o => o.MapFrom<MaterialNamesResolver>())
+                .ForMember(d => d.PriceVM, o => o.MapFrom<PriceVMResolver>())
+                .ForMember(d => d.TotalTotal, o => o.MapFrom<TotalTotalResolver>())
+                .ForMember(d=>d.CompanyDetails,o=>o.MapFrom<CompanyDetailsResollver>())
+                .ForMember(d=>d.MadeVM,o=>o.MapFrom<MadeVMResolver>())
                 .ForMember(d=>d.ApprovedByName,o=>o.MapFrom(x=>x.ApprovedBy));
         }
     }
