@@ -117,7 +117,9 @@ namespace Microsoft.Owin.Host.SystemWeb
 
         private static Type FindStartup()
         {
-            var assemblies = System.Web.Compilation.BuildManager.GetReferencedAssemblies().Cast<Assembly>().ToList();
+            // The application's bin assemblies, or those loaded already when not hosted by ASP.NET.
+            var assemblies = System.Web.Compilation.BuildManager.GetReferencedAssemblies().Cast<Assembly>()
+                .Concat(AppDomain.CurrentDomain.GetAssemblies()).Distinct().Where(a => !a.IsDynamic).ToList();
             foreach (var a in assemblies)
             {
                 var attr = a.GetCustomAttributes(typeof(OwinStartupAttribute), false).Cast<OwinStartupAttribute>().FirstOrDefault();
