@@ -42,6 +42,7 @@ namespace Ser.Extensions
             }
             catch (FormatException e)
             {
+                bindingContext.ModelState.SetModelValue(modelName, bindingContext.ValueProvider.GetValue(modelName));
                 bindingContext.ModelState.AddModelError(modelName, e);
             }
             // On a format error null is returned and the error is left in ModelState.
