@@ -190,7 +190,8 @@ namespace Ser.Logic
         public List<string> GetInvoices(DateTime year, int partnerId)
         {
             // Only the calendar year of the given date is used; month and day are ignored.
-            List<string> inv = db.Order.Where(x => x.ForDate.Year == year.Year).Where(x=>x.PartnerId==partnerId).Select(x => x.Invoice).ToList();
+            // Orders without an invoice are left out and each invoice number is listed once.
+            List<string> inv = db.Order.Where(x => x.ForDate.Year == year.Year).Where(x=>x.PartnerId==partnerId && x.Invoice != null).Select(x => x.Invoice).Distinct().ToList();
             return inv;
         }
 
