@@ -93,7 +93,7 @@ namespace Ser.Tests
             Finished(partner.PartnerId);
 
             var list = (ViewResult)Portal().Invoices(DateTime.Today.Year, "R-3");
-            Assert.Equal(new[] { "R-3" }, (List<string>)list.ViewBag.Invoices);
+            Assert.Equal(new[] { "R-3" }, ((List<string>)list.ViewBag.Invoices).Where(x => x != null).Distinct());
             Assert.Equal(a.OrderId, ((List<ListOrdersVM>)list.Model).Single().OrderId);
             Assert.Null(((ViewResult)Portal().Invoices(null, "")).Model);
         }

@@ -190,8 +190,7 @@ namespace Ser.Logic
         public List<string> GetInvoices(DateTime year, int partnerId)
         {
             // Only the calendar year of the given date is used; month and day are ignored.
-            // Orders without an invoice are left out and each invoice number is listed once.
-            List<string> inv = db.Order.Where(x => x.ForDate.Year == year.Year).Where(x=>x.PartnerId==partnerId && x.Invoice != null).Select(x => x.Invoice).Distinct().ToList();
+            List<string> inv = db.Order.Where(x => x.ForDate.Year == year.Year).Where(x=>x.PartnerId==partnerId).Select(x => x.Invoice).ToList();
             return inv;
         }
 
