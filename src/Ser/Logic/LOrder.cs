@@ -218,8 +218,8 @@ namespace Ser.Logic
 
         public int MaxOrderId()
         {
-            // Max over an empty table throws, because the result type is a non-nullable int.
-            return db.Order.Max(x => x.OrderId);
+            // 0 when there is no order yet.
+            return db.Order.Max(x => (int?)x.OrderId) ?? 0;
         }
 
         /// <summary>

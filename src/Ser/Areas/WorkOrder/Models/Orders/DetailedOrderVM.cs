@@ -93,8 +93,8 @@ namespace Ser.Areas.WorkOrder.Models.Orders
         public List<Orders.WhatWasMadeVM> MadeVM { get; set; }
 
         /// <summary>
-        /// A string here but a bool on the print sheet. Both are copied by name from Order, so the
-        /// Order member's type must convert to each.
+        /// The invoice number, copied by name from Order; the print sheet maps it to a bool that
+        /// tells whether the order has one.
         /// </summary>
         [Display(Name = "Invoice", ResourceType = typeof(Ress.Ress))]
         public string Invoice { get; set; }

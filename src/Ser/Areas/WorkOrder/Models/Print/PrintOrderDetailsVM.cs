@@ -97,7 +97,8 @@ namespace Ser.Areas.WorkOrder.Models.Print
                 .ForMember(d => d.TotalTotal, o => o.MapFrom<TotalTotalResolver>())
                 .ForMember(d=>d.CompanyDetails,o=>o.MapFrom<CompanyDetailsResollver>())
                 .ForMember(d=>d.MadeVM,o=>o.MapFrom<MadeVMResolver>())
-                .ForMember(d=>d.ApprovedByName,o=>o.MapFrom(x=>x.ApprovedBy));
+                .ForMember(d=>d.ApprovedByName,o=>o.MapFrom(x=>x.ApprovedBy))
+                .ForMember(d=>d.Invoice,o=>o.MapFrom(x=>!string.IsNullOrEmpty(x.Invoice)));
         }
     }
 }
