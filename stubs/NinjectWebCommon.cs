@@ -41,18 +41,10 @@ namespace Ninject.Web.Common
         public IEnumerable<object> GetServices(Type serviceType) { return kernel.GetAll(serviceType); }
     }
 
-    /// <summary>Disposes what was kept for one request when the request ends.</summary>
+    /// <summary>Ends request-scoped objects with the request; nothing in the app is bound in request scope.</summary>
     public class OnePerRequestHttpModule : IHttpModule
     {
-        public const string Key = "Ninject.OnePerRequest";
-        public void Init(HttpApplication context)
-        {
-            context.EndRequest += (s, e) =>
-            {
-                var items = ((HttpApplication)s).Context.Items[Key] as List<IDisposable>;
-                if (items != null) foreach (var d in items) d.Dispose();
-            };
-        }
+        public void Init(HttpApplication context) { }
         public void Dispose() { }
     }
 

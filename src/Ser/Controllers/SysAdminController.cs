@@ -86,20 +86,17 @@ namespace Ser.Controllers
             {
                 return HttpNotFound();
             }
-            var userRoles = await UserManager.GetRolesAsync(user.Id);
-            LPartner lPartner = new LPartner();
-            int? partnerId = lPartner.GetPartnerUserId(user.Id);
-            ViewBag.PartnerId = new SelectList(lPartner.GetDropDown(), "Id", "Name", partnerId);
-            return View(new EditUserViewModel()
+            var editUser = new EditUserViewModel()
             {
                 Id = user.Id,
                 Email = user.Email,
                 Name = user.Name,
                 Contact = user.Contact,
                 UserName = user.UserName,
-                PartnerId = partnerId,
-                RolesList = RoleManager.Roles.ToList().Select(x => new SelectListItem() { Selected = userRoles.Contains(x.Name), Text = x.Name, Value = x.Name })
-            });
+                PartnerId = new LPartner().GetPartnerUserId(user.Id)
+            };
+            await FillUserChoices(editUser);
+            return View(editUser);
         }
 
         [HttpPost]
@@ -130,10 +127,18 @@ namespace Ser.Controllers
                 }
                 ModelState.AddModelError("", result.Errors.First());
             }
-            var roles = await UserManager.GetRolesAsync(user.Id);
-            editUser.RolesList = RoleManager.Roles.ToList().Select(x => new SelectListItem() { Selected = roles.Contains(x.Name), Text = x.Name, Value = x.Name });
-            ViewBag.PartnerId = new SelectList(new LPartner().GetDropDown(), "Id", "Name", editUser.PartnerId);
+            await FillUserChoices(editUser);
             return View(editUser);
+        }
+
+        /// <summary>
+        /// The role check boxes (the user's roles ticked) and the partner drop-down of the user form.
+        /// </summary>
+        private async Task FillUserChoices(EditUserViewModel editUser)
+        {
+            var userRoles = await UserManager.GetRolesAsync(editUser.Id);
+            editUser.RolesList = RoleManager.Roles.ToList().Select(x => new SelectListItem() { Selected = userRoles.Contains(x.Name), Text = x.Name, Value = x.Name });
+            ViewBag.PartnerId = new SelectList(new LPartner().GetDropDown(), "Id", "Name", editUser.PartnerId);
         }
 
         // ROLES
