@@ -81,8 +81,11 @@ namespace Ser.Tests
         {
             TestApp.SignIn(2, "Admin");
             var p = TestApp.Partner("Acme Holding");
-            var found = ((IEnumerable<object>)Orders().PartnerAutoComplete("cme Ho").Data).Single();
-            Assert.Equal(p.PartnerId, found.GetType().GetProperty("id").GetValue(found));
+            foreach (var term in new[] { "cme Ho", "CME hO" })
+            {
+                var found = ((IEnumerable<object>)Orders().PartnerAutoComplete(term).Data).Single();
+                Assert.Equal(p.PartnerId, found.GetType().GetProperty("id").GetValue(found));
+            }
 
             var r = Orders().New(new NewWorkOrderVM { PartnerId = p.PartnerId, ServiceId = 2, Title = "Pump", Section = "Cellar" });
 

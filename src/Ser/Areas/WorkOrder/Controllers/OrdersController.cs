@@ -178,7 +178,7 @@ namespace Ser.Areas.WorkOrder.Controllers
         public JsonResult PartnerAutoComplete(string term)
         {
             DataContext dc = new DataContext();
-            var result = dc.Partner.Where(x => x.FriendlyName.Contains(term) || x.Name.Contains(term) || x.PersonName.Contains(term))
+            var result = dc.Partner.Where(x => x.FriendlyName.ToLower().Contains(term.ToLower()) || x.Name.ToLower().Contains(term.ToLower()) || x.PersonName.ToLower().Contains(term.ToLower()))
                 .Select(x => new { id = x.PartnerId, label = x.FriendlyName });
             return Json(result, JsonRequestBehavior.AllowGet);
         }
