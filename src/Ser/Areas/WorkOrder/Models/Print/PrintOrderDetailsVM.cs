@@ -98,7 +98,7 @@ namespace Ser.Areas.WorkOrder.Models.Print
                 .ForMember(d=>d.CompanyDetails,o=>o.MapFrom<CompanyDetailsResollver>())
                 .ForMember(d=>d.MadeVM,o=>o.MapFrom<MadeVMResolver>())
                 .ForMember(d=>d.ApprovedByName,o=>o.MapFrom(x=>x.ApprovedBy))
-                .ForMember(d=>d.Invoice,o=>o.MapFrom(x=>!string.IsNullOrEmpty(x.Invoice)));
+                .ForMember(d=>d.Invoice,o=>o.MapFrom(x=>x.Invoice != null));
         }
     }
 }
