@@ -147,6 +147,9 @@ namespace Ser.Tests
             var c = TestApp.Ready(new AdministratePriceListsController());
 
             c.Edit(Form.Bind<EditPriceListsVM>(c, PriceForm(a.PartnerId, "21", "22")));
+            var unknownService = PriceForm(a.PartnerId, "31", "32");
+            unknownService["PriceListsVM[1].ServiceId"] = "999";
+            Assert.ThrowsAny<System.Data.Entity.Infrastructure.DbUpdateException>(() => c.Edit(Form.Bind<EditPriceListsVM>(c, unknownService)));
 
             Assert.Equal(new[] { "/1=10", a.PartnerId + "/1=21", a.PartnerId + "/2=22", b.PartnerId + "/1=12" },
                 Prices().Select(x => x.PartnerId + "/" + x.ServiceId + "=" + x.Price.ToString("0.##", CultureInfo.InvariantCulture)));
@@ -166,6 +169,7 @@ namespace Ser.Tests
             Assert.Equal("The value 'abc' is not valid for Price.", c.ModelState["PriceListsVM[0].Price"].Errors.Single().ErrorMessage);
             Assert.Single(c.ModelState["PriceListsVM[1].Price"].Errors);
             Assert.Equal(11m, Prices().Single().Price);
+            Assert.Null(Form.Bind<decimal?>(c, new NameValueCollection()));
         }
 
         [Fact]

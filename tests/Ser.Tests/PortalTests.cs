@@ -44,6 +44,18 @@ namespace Ser.Tests
 
         private static Order Load(int id) { using (var db = new DataContext()) return db.Order.Find(id); }
 
+        private int User(string name, bool linked)
+        {
+            using (var db = new ApplicationDbContext())
+            {
+                var u = new ApplicationUser { UserName = "u" + name, Name = name };
+                db.Users.Add(u);
+                db.SaveChanges();
+                if (linked) TestApp.Add(new PartnerUsers { UserId = u.Id, PartnerId = partner.PartnerId });
+                return u.Id;
+            }
+        }
+
         private static int Reasons(int id) { using (var db = new DataContext()) return db.Disapproved.Count(x => x.OrderId == id); }
 
         [Fact]
@@ -51,7 +63,7 @@ namespace Ser.Tests
         {
             var a = Finished(partner.PartnerId);
             var b = Finished(partner.PartnerId);
-            Finished(TestApp.Partner("Other").PartnerId);
+            var other = Finished(TestApp.Partner("Other").PartnerId);
 
             var index = (ViewResult)Portal().Index(null, null, 5);
             Assert.Equal(new[] { a.OrderId, b.OrderId }, ((List<ListOrdersVM>)index.Model).Select(x => x.OrderId).OrderBy(x => x).ToArray());
@@ -61,6 +73,9 @@ namespace Ser.Tests
             Assert.Equal("_SucessGlyph", ((PartialViewResult)Portal()._ApproveOrder(a.OrderId)).ViewName);
             Assert.Equal("Pat", Load(a.OrderId).ApprovedBy);
             Assert.Equal("_ErrorGlyph", ((PartialViewResult)Portal()._ApproveOrder(9999)).ViewName);
+            Assert.Equal("_ErrorGlyph", ((PartialViewResult)Portal()._ApproveOrder(other.OrderId)).ViewName);
+            Assert.False(Load(other.OrderId).Approved);
+            Assert.Null(new ReflectedControllerDescriptor(typeof(PartnerPortalController)).FindAction(Portal().ControllerContext, "_ApproveOrder"));
 
             var p = Portal();
             p._DisapproveOrder(b.OrderId, " ", null, null, 0);
@@ -70,6 +85,8 @@ namespace Ser.Tests
             p._DisapproveOrder(b.OrderId, "Too long", null, null, 0);
             Assert.Equal(Ress.Ress.Sucess, p.TempData["Mes"]);
             Assert.Equal(1, Reasons(b.OrderId));
+            Portal()._DisapproveOrder(other.OrderId, "Not ours", null, null, 0);
+            Assert.Equal(0, Reasons(other.OrderId));
         }
 
         [Fact]
@@ -84,6 +101,11 @@ namespace Ser.Tests
                 Assert.Equal(64, o.AccessLink.Length);
                 Assert.Equal(DateTime.Today, o.ForDate);
             }
+
+            TestApp.SignIn(User("Nop", false), "PartnerPortal_User");
+            var c = Portal();
+            Assert.IsType<ViewResult>(c.New(new NewOrderPartnerPortalVM { Title = "Printer" }));
+            Assert.Equal(Ress.Ress.Error, c.TempData["Err"]);
         }
 
         [Fact]
@@ -96,6 +118,9 @@ namespace Ser.Tests
             Assert.Equal(new[] { "R-3" }, ((List<string>)list.ViewBag.Invoices).Where(x => x != null).Distinct());
             Assert.Equal(a.OrderId, ((List<ListOrdersVM>)list.Model).Single().OrderId);
             Assert.Null(((ViewResult)Portal().Invoices(null, "")).Model);
+
+            TestApp.SignIn(User("Sam", false), "SysAdmin");
+            Assert.Empty((List<string>)((ViewResult)Portal().Invoices(null, "")).ViewBag.Invoices);
         }
 
         [Fact]
@@ -145,6 +170,8 @@ namespace Ser.Tests
             var a = Finished(partner.PartnerId);
             var b = Finished(partner.PartnerId);
             var l = new LOrder();
+            TestApp.SignIn(User(null, true), "PartnerPortal_User");
+            Assert.Equal("_ErrorGlyph", ((PartialViewResult)Portal()._ApproveOrder(a.OrderId)).ViewName);
 
             Assert.False(l.Approve(a.OrderId, " "));
             Assert.False(l.Approve(9999, "Pat"));

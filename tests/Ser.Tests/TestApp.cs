@@ -112,6 +112,16 @@ namespace Ser.Tests
             return controller;
         }
 
+        /// <summary>Runs the action's authorization filters as MVC does before it; null when the request may pass.</summary>
+        public static ActionResult Authorize(Controller controller, string action)
+        {
+            var descriptor = new ReflectedControllerDescriptor(controller.GetType()).FindAction(controller.ControllerContext, action);
+            var context = new AuthorizationContext(controller.ControllerContext, descriptor);
+            foreach (var filter in FilterProviders.Providers.GetFilters(controller.ControllerContext, descriptor).Select(x => x.Instance).OfType<IAuthorizationFilter>())
+                if (context.Result == null) filter.OnAuthorization(context);
+            return context.Result;
+        }
+
         public static int Add<T>(T entity) where T : class
         {
             using (var db = new DataContext())

@@ -120,6 +120,8 @@ namespace Ser.Tests
             c._CancelOrder(o.OrderId, " ");
             Assert.Equal(Ress.Ress.Error, c.TempData["Err"]);
             Assert.Null(Load(o.OrderId).StornoBy);
+            Assert.False(new LWorkOrders().AddMaterial(o.OrderId, "Gasket", 0));
+            Assert.False(new LWorkOrders().AddMaterial(o.OrderId, " ", -1));
             Orders()._CancelOrder(o.OrderId, "Entered twice");
 
             var saved = Load(o.OrderId);
@@ -258,6 +260,13 @@ namespace Ser.Tests
             Assert.Equal(new[] { "Fix-It Ltd" }, vm.CompanyDetails);
             Assert.Equal("Hall", vm.MadeVM.Single().Section);
             Assert.Equal(80m, vm.TotalTotal);
+
+            TestApp.SignIn(0);
+            Assert.IsType<HttpUnauthorizedResult>(TestApp.Authorize(TestApp.Ready(new PrintController(new LPrintOrder())), "WorkOrder"));
+            TestApp.SignIn(3, "PartnerPortal_User");
+            Assert.IsType<HttpUnauthorizedResult>(TestApp.Authorize(TestApp.Ready(new PrintController(new LPrintOrder())), "WorkOrder"));
+            TestApp.SignIn(2, "User");
+            Assert.Null(TestApp.Authorize(TestApp.Ready(new PrintController(new LPrintOrder())), "WorkOrder"));
         }
 
         [Fact]

@@ -81,7 +81,7 @@ namespace Ser.Controllers
         public ActionResult _DisapproveOrder(int OrderId, string DisapproveReason, DateTime? dateFrom, DateTime? dateTo, int status)
         {
             string user = lIdentity.GetName();
-            if (OrderId > 0 && !string.IsNullOrWhiteSpace(DisapproveReason))
+            if (OrderId > 0 && !string.IsNullOrWhiteSpace(DisapproveReason) && lOrder.GetSingle(OrderId)?.PartnerId == lPartner.GetPartnerUserId())
             {
                 if (lOrder.Disapprove(OrderId, user, DisapproveReason))
                 {
@@ -92,11 +92,13 @@ namespace Ser.Controllers
             TempData["Err"] = Ress.Ress.Error;
             return RedirectToAction("Index", new { dateFrom = dateFrom, dateTo = dateTo, status = status });
         }
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult _ApproveOrder(int OrderId)
         {
             string user = lIdentity.GetName();
 
-            if (OrderId > 0)
+            if (OrderId > 0 && lOrder.GetSingle(OrderId)?.PartnerId == lPartner.GetPartnerUserId())
             {
                 if (lOrder.Approve(OrderId, user))
                 {
@@ -115,7 +117,7 @@ namespace Ser.Controllers
                 defYear = year.Value;
             }
             ViewBag.Year = defYear;
-            ViewBag.Invoices = lOrder.GetInvoices(DateTime.Parse("1.1." + defYear), lPartner.GetPartnerUserId(MyExtensions.StringToInt(HttpContext.User.Identity.GetUserId())).Value);
+            ViewBag.Invoices = lOrder.GetInvoices(DateTime.Parse("1.1." + defYear), lPartner.GetPartnerUserId(MyExtensions.StringToInt(HttpContext.User.Identity.GetUserId())).GetValueOrDefault());
 
 
             if (!string.IsNullOrWhiteSpace(invoice))

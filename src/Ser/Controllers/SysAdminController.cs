@@ -196,6 +196,10 @@ namespace Ser.Controllers
             if (ModelState.IsValid)
             {
                 var role = await RoleManager.FindByIdAsync(roleModel.Id);
+                if (role == null)
+                {
+                    return HttpNotFound();
+                }
                 role.Name = roleModel.Name;
                 await RoleManager.UpdateAsync(role);
                 return RedirectToAction("RoleIndex");
@@ -250,6 +254,15 @@ namespace Ser.Controllers
             var adminResult = await UserManager.CreateAsync(user, "<SYSADMIN_PASSWORD>");
             await UserManager.AddToRolesAsync(user.Id, new string[] { "SysAdmin" });
 
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                db.Dispose();
+            }
+            base.Dispose(disposing);
         }
 
     }

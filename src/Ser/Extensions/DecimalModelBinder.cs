@@ -14,7 +14,13 @@ namespace Ser.Extensions
         {
             object actualValue = null;
             string modelName = bindingContext.ModelName;
-            string attemptedValue = bindingContext.ValueProvider.GetValue(modelName).AttemptedValue;
+            ValueProviderResult valueResult = bindingContext.ValueProvider.GetValue(modelName);
+            // A field that is not posted at all binds to null, as with the default binder.
+            if (valueResult == null)
+            {
+                return null;
+            }
+            string attemptedValue = valueResult.AttemptedValue;
             var currentCultureDecimalSeparator = System.Globalization.NumberFormatInfo.
                 CurrentInfo.NumberDecimalSeparator;
             string otherCultureDecimalSeparator =
@@ -40,12 +46,12 @@ namespace Ser.Extensions
                 // parentheses for negatives.
                 actualValue = decimal.Parse(attemptedValue, NumberStyles.Any);
             }
-            catch (FormatException e)
+            catch (Exception e) when (e is FormatException || e is OverflowException)
             {
-                bindingContext.ModelState.SetModelValue(modelName, bindingContext.ValueProvider.GetValue(modelName));
+                bindingContext.ModelState.SetModelValue(modelName, valueResult);
                 bindingContext.ModelState.AddModelError(modelName, e);
             }
-            // On a format error null is returned and the error is left in ModelState.
+            // On a format or overflow error null is returned and the error is left in ModelState.
             return actualValue;
         }
     }

@@ -220,17 +220,19 @@ namespace Ser.Logic
         public static bool StaticIsUserPartner()
         {
             // A missing or non-numeric user id converts to a value that fails the positive check,
-            // so anonymous users get false. Each call creates its own context.
+            // so anonymous users get false. Each call creates and disposes its own context.
             int userId = HttpContext.Current.User.Identity.GetUserId().StringToInt();
             if (userId > 0)
             {
-                var db = new DataContext();
-                var model = db.PartnerUsers.Where(x => x.UserId == userId).FirstOrDefault();
-                // Only the first link for the user is checked, and a PartnerId of zero or less
-                // does not count as a partner.
-                if (model != null && model.PartnerId > 0)
+                using (var db = new DataContext())
                 {
-                    return true;
+                    var model = db.PartnerUsers.Where(x => x.UserId == userId).FirstOrDefault();
+                    // Only the first link for the user is checked, and a PartnerId of zero or less
+                    // does not count as a partner.
+                    if (model != null && model.PartnerId > 0)
+                    {
+                        return true;
+                    }
                 }
             }
             return false;

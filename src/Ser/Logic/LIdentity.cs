@@ -93,7 +93,7 @@ namespace Ser.Logic
             var u = Idb.Users.Find(userId);
             if (u != null)
             {
-                return u.Name.ToString();
+                return u.Name;
 
             }
             else

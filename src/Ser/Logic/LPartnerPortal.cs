@@ -65,7 +65,12 @@ namespace Ser.Logic
                         string userId = System.Web.HttpContext.Current.User.Identity.GetUserId();
                         newModel.EnteredBy = userId.StringToInt();
                        
-                        newModel.PartnerId = (int)lPartner.GetPartnerUserId(userId.StringToInt());
+                        int? partnerId = lPartner.GetPartnerUserId(userId.StringToInt());
+                        if (partnerId == null)
+                        {
+                            return null;
+                        }
+                        newModel.PartnerId = partnerId.Value;
                     }
                     else
                     {

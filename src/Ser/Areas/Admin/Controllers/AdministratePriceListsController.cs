@@ -117,21 +117,25 @@ namespace Ser.Areas.Admin.Controllers
         {
             if (ModelState.IsValid && vm != null)
             {
-                DeleteOld(vm.PartnerId);
-                foreach (var item in vm.PriceListsVM)
+                using (var transaction = db.Database.BeginTransaction())
                 {
-                    int? partner = null;
-                    if (vm.PartnerId > 0)
+                    DeleteOld(vm.PartnerId);
+                    foreach (var item in vm.PriceListsVM)
                     {
-                        partner = vm.PartnerId;
+                        int? partner = null;
+                        if (vm.PartnerId > 0)
+                        {
+                            partner = vm.PartnerId;
+                        }
+                        db.PriceList.Add(new PriceList() 
+                        {
+                            PartnerId = partner,
+                            Price = item.Price,
+                            ServiceId = item.ServiceId
+                        });
+                        db.SaveChanges();
                     }
-                    db.PriceList.Add(new PriceList() 
-                    {
-                        PartnerId = partner,
-                        Price = item.Price,
-                        ServiceId = item.ServiceId
-                    });
-                    db.SaveChanges();
+                    transaction.Commit();
                 }
                 return RedirectToAction("Index");
             }
@@ -157,6 +161,15 @@ namespace Ser.Areas.Admin.Controllers
                     db.SaveChanges();
                 }
             }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                db.Dispose();
+            }
+            base.Dispose(disposing);
         }
     }
 }

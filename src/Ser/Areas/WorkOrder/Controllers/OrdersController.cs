@@ -86,7 +86,7 @@ namespace Ser.Areas.WorkOrder.Controllers
                     //tak se posle email hlavnimu sprvci a pokud
                     //je mene jak nula vsech schvalovacich kol je posilan email pracovnikovy pouze ze je mu zakazka prirazena - jako kdyby
                     //byla prirazena pres admina
-                    if (!EmailController.SendMasterMail(saveOrderId) | !EmailController.OrderForAutorization(saveOrderId))
+                    if (!EmailController.SendMasterMail(saveOrderId) | (!vm.DontSendEmail && !EmailController.OrderForAutorization(saveOrderId)))
                     {
                         TempData["Err"] = Ress.Ress.ErrorSendEmail;
                     }
@@ -177,10 +177,12 @@ namespace Ser.Areas.WorkOrder.Controllers
         /// </summary>
         public JsonResult PartnerAutoComplete(string term)
         {
-            DataContext dc = new DataContext();
-            var result = dc.Partner.Where(x => x.FriendlyName.ToLower().Contains(term.ToLower()) || x.Name.ToLower().Contains(term.ToLower()) || x.PersonName.ToLower().Contains(term.ToLower()))
-                .Select(x => new { id = x.PartnerId, label = x.FriendlyName });
-            return Json(result, JsonRequestBehavior.AllowGet);
+            using (DataContext dc = new DataContext())
+            {
+                var result = dc.Partner.Where(x => x.FriendlyName.ToLower().Contains(term.ToLower()) || x.Name.ToLower().Contains(term.ToLower()) || x.PersonName.ToLower().Contains(term.ToLower()))
+                    .Select(x => new { id = x.PartnerId, label = x.FriendlyName }).ToList();
+                return Json(result, JsonRequestBehavior.AllowGet);
+            }
         }
 
         public ActionResult _WhatWasMade(int? id, int i = 0)

@@ -3,7 +3,7 @@ using System.Web.Mvc;
 
 namespace Ser.Areas.WorkOrder.Controllers
 {
-    [AllowAnonymous]
+    [Authorize(Roles = "SysAdmin,Admin,User,Demo")]
     public class PrintController : Controller
     {
         IPrintOrder ifc;

@@ -426,9 +426,8 @@ namespace Ser.Areas.WorkOrder.Logic
         /// <returns></returns>
         public Boolean AddMaterial(int id, String MaterialName, int Piece)
         {
-            // An order id and a material name are required, or else a quantity that is not
-            // positive.
-            if (id > 0 && (!String.IsNullOrWhiteSpace(MaterialName) || !(Piece > 0)))
+            // An order id, a material name and a positive quantity are required.
+            if (id > 0 && !String.IsNullOrWhiteSpace(MaterialName) && Piece > 0)
             {
                 Order Model = db.Order.Find(id);
                 if (Model != null)

@@ -35,12 +35,13 @@ namespace Ser.Areas.WorkOrder.Logic {
         /// </summary>
         public class DisapprovedResolver : IValueResolver<Order, object, bool> {
             public bool Resolve(Order source, object destination, bool destMember, ResolutionContext context) {
-                DataContext db = new DataContext();
-                int itemCount = db.Disapproved.Where(x => x.OrderId == source.OrderId && x.Resolved == false).Count();
-                if (itemCount > 0) {
-                    return true;
+                using (DataContext db = new DataContext()) {
+                    int itemCount = db.Disapproved.Where(x => x.OrderId == source.OrderId && x.Resolved == false).Count();
+                    if (itemCount > 0) {
+                        return true;
+                    }
+                    return false;
                 }
-                return false;
             }
         }
 
