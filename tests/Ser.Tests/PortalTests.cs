@@ -22,14 +22,7 @@ namespace Ser.Tests
         {
             TestApp.NewDb();
             partner = TestApp.Partner();
-            using (var db = new ApplicationDbContext())
-            {
-                var u = new ApplicationUser { UserName = "pat", Name = "Pat" };
-                db.Users.Add(u);
-                db.SaveChanges();
-                userId = u.Id;
-            }
-            TestApp.Add(new PartnerUsers { UserId = userId, PartnerId = partner.PartnerId });
+            userId = User("Pat", true);
             TestApp.SignIn(userId, "PartnerPortal_Admin");
         }
 
