@@ -113,10 +113,10 @@ namespace Ser.Tests
         {
             var order = TestApp.Order(TestApp.Partner().PartnerId);
             Assert.False(EmailController.Test("someone@localhost"));
-            Assert.False(EmailController.OrderForAutorization(order.OrderId));
+            Assert.False(EmailController.OrderForAuthorization(order.OrderId));
 
             new LApp().SaveMailSettings(new MailSettingsVM { From = "app@localhost", Host = "127.0.0.1", Port = 1 });
-            Assert.False(EmailController.NowOrderNotifier(order.OrderId));
+            Assert.False(EmailController.NewOrderNotifier(order.OrderId));
             Assert.False(EmailController.SendMasterMail(order.OrderId));
         }
     }

@@ -22,7 +22,7 @@ namespace Ser.Controllers
         /// <summary>
         /// Tells the NotifyTo address that a partner entered a new order.
         /// </summary>
-        public static bool NowOrderNotifier(int orderId)
+        public static bool NewOrderNotifier(int orderId)
         {
             Order order = new LOrder().GetSingle(orderId);
             if (order == null)
@@ -34,7 +34,7 @@ namespace Ser.Controllers
         /// <summary>
         /// Sends the order's partner the link where the finished order is approved or disapproved.
         /// </summary>
-        public static bool OrderForAutorization(int orderId)
+        public static bool OrderForAuthorization(int orderId)
         {
             Order order = new LOrder().GetSingle(orderId);
             if (order == null || order.Partner == null || string.IsNullOrWhiteSpace(order.AccessLink))

@@ -17,7 +17,7 @@ namespace Ser.Controllers
         }
 
         /// <summary>
-        /// The page an OrderForAutorization mail links to (anonymous); an unknown link answers 404.
+        /// The page an OrderForAuthorization mail links to (anonymous); an unknown link answers 404.
         /// </summary>
         public ActionResult SignOrder(string id)
         {

@@ -64,7 +64,7 @@ namespace Ser.Controllers
                 int? Id = ifc.SaveNewWorkOrder(vm);
                 if (Id != null && Id > 0)
                 {
-                    if (!EmailController.NowOrderNotifier(Id.Value))
+                    if (!EmailController.NewOrderNotifier(Id.Value))
                     {
                         TempData["Err"] = Ress.Ress.ErrorSendEmail;
                     }

@@ -61,7 +61,7 @@ namespace Ser.Extensions
         /// <summary>
         /// A random, unguessable token for an order's access link.
         /// </summary>
-        public static string GetRadnomURL()
+        public static string GetRandomURL()
         {
             return Guid.NewGuid().ToString("N") + Guid.NewGuid().ToString("N");
         }
@@ -79,7 +79,7 @@ namespace Ser.Extensions
         /// <summary>
         /// Adds a stamped note on a new line after the notes already kept.
         /// </summary>
-        public static string ApendNote(string notes, string note)
+        public static string AppendNote(string notes, string note)
         {
             string prepared = PrepareNote(note);
             if (prepared == null)

@@ -98,7 +98,7 @@ namespace Ser.Logic
                         newModel.ForDate = DateTime.Now.Date;
                     }
 
-                    newModel.AccessLink = My.GetRadnomURL();
+                    newModel.AccessLink = My.GetRandomURL();
 
                     // Every partner order gets the first service row regardless of what was
                     // submitted; this throws if the Service table is empty.

@@ -88,7 +88,7 @@ namespace Ser.Models.HomeVM
                 .ForMember(d => d.Materials, o => o.MapFrom<MaterialNamesResolver>())
                 .ForMember(d => d.PriceVM, o => o.MapFrom<PriceVMResolver>())
                 .ForMember(d => d.TotalTotal, o => o.MapFrom<TotalTotalResolver>())
-                .ForMember(d => d.CompanyDetails, o => o.MapFrom<CompanyDetailsResollver>())
+                .ForMember(d => d.CompanyDetails, o => o.MapFrom<CompanyDetailsResolver>())
                 .ForMember(d => d.MadeVM, o => o.MapFrom<MadeVMResolver>())
                 .ForMember(d => d.ApprovedByName, o => o.MapFrom(x => x.ApprovedBy))
                 .ForMember(d => d.Invoice, o => o.MapFrom(x => x.Invoice != null))

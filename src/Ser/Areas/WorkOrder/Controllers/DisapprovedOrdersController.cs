@@ -35,7 +35,7 @@ namespace Ser.Areas.WorkOrder.Controllers {
                     if (vm.DontSendEmail == false) {
                         // A failed authorization email is reported but does not stop the save from
                         // counting as success.
-                        if (!EmailController.OrderForAutorization(vm.OrderId)) {
+                        if (!EmailController.OrderForAuthorization(vm.OrderId)) {
                             TempData["Err"] = Ress.Ress.ErrorSendEmail;
                         }
                     }

@@ -86,7 +86,7 @@ namespace Ser.Areas.WorkOrder.Controllers
                     //tak se posle email hlavnimu sprvci a pokud
                     //je mene jak nula vsech schvalovacich kol je posilan email pracovnikovy pouze ze je mu zakazka prirazena - jako kdyby
                     //byla prirazena pres admina
-                    if (!EmailController.SendMasterMail(saveOrderId) | (!vm.DontSendEmail && !EmailController.OrderForAutorization(saveOrderId)))
+                    if (!EmailController.SendMasterMail(saveOrderId) | (!vm.DontSendEmail && !EmailController.OrderForAuthorization(saveOrderId)))
                     {
                         TempData["Err"] = Ress.Ress.ErrorSendEmail;
                     }
@@ -149,7 +149,7 @@ namespace Ser.Areas.WorkOrder.Controllers
                     if (!vm.DontSendEmail)
                     {
                         //poslat mail o schvaleni
-                        if (!EmailController.OrderForAutorization(vm.OrderId))
+                        if (!EmailController.OrderForAuthorization(vm.OrderId))
                         {
                             TempData["Err"] = Ress.Ress.ErrorSendEmail;
                         }

@@ -21,7 +21,7 @@ namespace Ser.Areas.WorkOrder.Logic
     /// </summary>
     public class LWorkOrders : IWorkOrders
     {
-        #region Varaibles
+        #region Variables
         /// <summary>
         /// To connect to database
         /// </summary>
@@ -51,7 +51,7 @@ namespace Ser.Areas.WorkOrder.Logic
         /// This date is for display, when there is not any date. Default one and so we can detect it
         /// </summary>
         DateTime DefDate = DateTime.Parse("1.1.2001");
-        #endregion Varaibles
+        #endregion Variables
 
         #region Methods
         /// <summary>
@@ -238,7 +238,7 @@ namespace Ser.Areas.WorkOrder.Logic
                     if (Model.ForDate <= DefDate)
                         Model.ForDate = DateTime.Now.Date;
 
-                    Model.AccessLink = My.GetRadnomURL();
+                    Model.AccessLink = My.GetRandomURL();
 
                     Model.Note = My.PrepareNote(vm.Note);
                     
@@ -303,7 +303,7 @@ namespace Ser.Areas.WorkOrder.Logic
                         // Whoever finishes an order that nobody took over is also recorded as the
                         // one on the case.
                         Model.OnTheCase = (Model.OnTheCase == null) ? Model.FinishedBy : Model.OnTheCase; // ako nije bio stavljen u On The Cace, i on je stavljen
-                        Model.Note = My.ApendNote(Model.Note, vm.Note);
+                        Model.Note = My.AppendNote(Model.Note, vm.Note);
 
                         List<OrderWhatWasMade> madeList = new List<OrderWhatWasMade>();
                         foreach (WhatWasMadeVM item in vm.MadeVM)
@@ -560,7 +560,7 @@ namespace Ser.Areas.WorkOrder.Logic
 
                 Model.ForDate = (vm.ForDate <= DefDate) ? DateTime.Today : vm.ForDate;
 
-                Model.AccessLink = My.GetRadnomURL();
+                Model.AccessLink = My.GetRandomURL();
                 Model.Arrival = (vm.Arrival == null) ? null : vm.Arrival;
                 Model.Total = (vm.Total == null) ? null : vm.Total;
                 // Approval is still pending, so its date is the DefDate marker.
@@ -678,7 +678,7 @@ namespace Ser.Areas.WorkOrder.Logic
                     Model.Title = vm.Title;
                     Model.ServiceId = vm.ServiceId;
                     Model.Fault = vm.Fault;
-                    Model.Note = My.ApendNote(Model.Note, vm.Note);
+                    Model.Note = My.AppendNote(Model.Note, vm.Note);
                     Model.Arrival = vm.Arrival;
                     Model.Total = vm.Total;
                     Model.ForDate = vm.ForDate;

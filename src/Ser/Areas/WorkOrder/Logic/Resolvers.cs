@@ -192,7 +192,7 @@ namespace Ser.Areas.WorkOrder.Logic {
         /// <summary>
         /// Same company details for every order, independent of the source.
         /// </summary>
-        public class CompanyDetailsResollver : IValueResolver<Order, object, List<string>> {
+        public class CompanyDetailsResolver : IValueResolver<Order, object, List<string>> {
             public List<string> Resolve(Order source, object destination, List<string> destMember, ResolutionContext context) {
                 return LApp.StaticGetCompanyDetails();
             }

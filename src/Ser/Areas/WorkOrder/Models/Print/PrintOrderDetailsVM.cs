@@ -78,8 +78,7 @@ namespace Ser.Areas.WorkOrder.Models.Print
         /// </summary>
         public Partner Partner { get; set; }
         /// <summary>
-        /// Filled by CompanyDetailsResollver. The resolver's name is spelled that way and must stay
-        /// so to match the type.
+        /// Filled by CompanyDetailsResolver.
         /// </summary>
         public List<string> CompanyDetails { get; set; }
         public void CreateMapp(IMapperConfigurationExpression configuration)
@@ -95,7 +94,7 @@ namespace Ser.Areas.WorkOrder.Models.Print
                 .ForMember(d => d.Materials, o => o.MapFrom<MaterialNamesResolver>())
                 .ForMember(d => d.PriceVM, o => o.MapFrom<PriceVMResolver>())
                 .ForMember(d => d.TotalTotal, o => o.MapFrom<TotalTotalResolver>())
-                .ForMember(d=>d.CompanyDetails,o=>o.MapFrom<CompanyDetailsResollver>())
+                .ForMember(d=>d.CompanyDetails,o=>o.MapFrom<CompanyDetailsResolver>())
                 .ForMember(d=>d.MadeVM,o=>o.MapFrom<MadeVMResolver>())
                 .ForMember(d=>d.ApprovedByName,o=>o.MapFrom(x=>x.ApprovedBy))
                 .ForMember(d=>d.Invoice,o=>o.MapFrom(x=>x.Invoice != null));
