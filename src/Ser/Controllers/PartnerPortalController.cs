@@ -28,10 +28,8 @@ namespace Ser.Controllers
         // GET: PartnerPortal
         public ActionResult Index(DateTime? dateFrom, DateTime? dateTo, int status = 0)
         {
-            int? parentUserId = lPartner.GetPartnerUserId();
-            int partnerUserId = 0;
-            if (parentUserId == null) return RedirectToAction("Login", "Account");
-            partnerUserId = parentUserId.Value;
+            int? partnerId = lPartner.GetPartnerUserId();
+            if (partnerId == null) return RedirectToAction("Login", "Account");
 
             if (dateTo == null) { dateTo = DateTime.Today; ViewBag.DateTo = dateTo; }
             else ViewBag.DateTo = dateTo;
@@ -40,7 +38,7 @@ namespace Ser.Controllers
             ViewBag.Status = status;
             ViewBag.FinishedCount = ifc.NumberOfOrders(3);
 
-            var model = lWorkOrders.GetList(dateFrom, dateTo, status, partnerUserId, 0, 999, 1);
+            var model = lWorkOrders.GetList(dateFrom, dateTo, status, partnerId.Value, 0, 999, 1);
 
             ViewBag.Sum = lWorkOrders.SumOfFinances(model);
 

@@ -76,9 +76,8 @@ namespace Ser.Logic
         public static List<string> StaticGetCompanyDetails()
         {
 
-            LApp LApp = new LApp();
             List<string> result = new List<string>();
-            var model = LApp.GetCompanyDetails();
+            var model = new LApp().GetCompanyDetails();
             if (model != null)
             {
                 // Only these five names are kept. They come out in the order the rows were loaded,
@@ -131,8 +130,7 @@ namespace Ser.Logic
         public static MailSettingsVM StaticGetMailSettings()
         {
 
-            LApp LApp = new LApp();
-            return LApp.GetMailSettings();
+            return new LApp().GetMailSettings();
         }
 
         public bool SaveMailSettings(MailSettingsVM vm)
@@ -214,8 +212,7 @@ namespace Ser.Logic
         public static string StaticGetNotifyTo()
         {
 
-            LApp LApp = new LApp();
-            return LApp.GetNotifyTo();
+            return new LApp().GetNotifyTo();
         }
         public static bool StaticIsUserPartner()
         {
@@ -264,8 +261,7 @@ namespace Ser.Logic
         public static string StaticGetMasterMail()
         {
 
-            LApp LApp = new LApp();
-            return LApp.GetMasterMail();
+            return new LApp().GetMasterMail();
         }
     }
 }

@@ -107,8 +107,7 @@ namespace Ser.Logic
         {
             // Builds a fresh instance so callers without an IOrder can read the shared cached
             // count; only a cache miss opens a query on the new context.
-            LOrder log = new LOrder();
-            return log.DisapproveCount();
+            return new LOrder().DisapproveCount();
         }
 
         public List<DropDown> GetStatus()

@@ -63,20 +63,20 @@ namespace Ser.Areas.WorkOrder.Controllers
 
                 // Groups the selected orders by partner so each partner's name is listed once,
                 // even when several orders share a partner.
-                var grup = model.GroupBy(x => (int)x.PartnerId).Select(x => new PartnerOrderCount<int, int>(x.Key, x.Count()));
+                var groups = model.GroupBy(x => x.PartnerId).Select(x => new PartnerOrderCount<int, int>(x.Key, x.Count()));
 
-                var pn = new List<String>();
-                foreach (var p in grup)
+                var partnerNames = new List<String>();
+                foreach (var p in groups)
                 {
-                    var partner = lPartner.GetSingle(p.partners);
-                    pn.Add(partner.Name);
+                    var partner = lPartner.GetSingle(p.partner);
+                    partnerNames.Add(partner.Name);
                 }
 
-                GroupInvoiceOrdersVM partners = new GroupInvoiceOrdersVM
+                GroupInvoiceOrdersVM vm = new GroupInvoiceOrdersVM
                 {
                     Orders = model,
                     Ids = ids.IntArrayToStringSort(true),
-                    PartnerNames = pn,
+                    PartnerNames = partnerNames,
                     SumOfFinances = ifc.SumOfFinances(model),
                     From = from,
                     To = to,
@@ -84,7 +84,7 @@ namespace Ser.Areas.WorkOrder.Controllers
 
                 };
 
-                return View(partners);
+                return View(vm);
             }
 
             // An empty or missing selection cannot be invoiced, so the user is sent back with an
@@ -116,12 +116,12 @@ namespace Ser.Areas.WorkOrder.Controllers
 
         public ActionResult ListInvoices(int? year, int? partner, string invoice="")
         {
-            var ys = DateTime.Today.Year;
+            var defYear = DateTime.Today.Year;
             // A missing year, or one of 2000 or earlier, falls back to the current year.
             if (year > 2000)
-                ys = year.Value;
+                defYear = year.Value;
 
-            ViewBag.Year = ys;
+            ViewBag.Year = defYear;
             ViewBag.PartnerDropDown = lPartner.GetDropDown(partner);
             ViewBag.Partner = partner;
 
@@ -132,7 +132,7 @@ namespace Ser.Areas.WorkOrder.Controllers
                 // The year start is built as a "day.month.year" string, so the result depends on
                 // the current culture's date format; the partner's invoices are listed from 1
                 // January of the chosen year.
-                ViewBag.Invoices = lOrder.GetInvoices(DateTime.Parse("1.1." + ys.ToString()), partner.Value);
+                ViewBag.Invoices = lOrder.GetInvoices(DateTime.Parse("1.1." + defYear.ToString()), partner.Value);
                 if (!String.IsNullOrWhiteSpace(invoice))
                 {
                     var ord = lOrder.GetOrdersByInvoice(invoice);

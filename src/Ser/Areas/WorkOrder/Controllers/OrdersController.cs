@@ -301,9 +301,9 @@ namespace Ser.Areas.WorkOrder.Controllers
             }
             if (from > to)
             {
-                int depose = from;
+                int swap = from;
                 from = to;
-                to = depose;
+                to = swap;
             }
             ViewBag.From = from;
             ViewBag.To = to;

@@ -5,13 +5,13 @@ namespace Ser.Areas.WorkOrder.Models.Values
     /// </summary>
     public class PartnerOrderCount<TPartner, TCount>
     {
-        public PartnerOrderCount(TPartner partners, TCount count)
+        public PartnerOrderCount(TPartner partner, TCount count)
         {
-            this.partners = partners;
+            this.partner = partner;
             this.count = count;
         }
 
-        public TPartner partners;
+        public TPartner partner;
         public TCount count;
     }
 }
