@@ -11,7 +11,7 @@ using static Ser.Models.SysAdminVM;
 
 namespace Ser.Tests
 {
-    /// <summary>Start, sign-in, system administration and mails (jobs 1-8).</summary>
+    /// <summary>Start, sign-in, system administration and mails.</summary>
     public class SysAdminTests
     {
         private const string Password = "<SYSADMIN_PASSWORD>";

@@ -216,7 +216,7 @@ namespace Ser.Controllers
                 await InitRoleCreate();
                 await InitUser();
 
-                db.App.Add(new App() { Name = "Initialize", Val = "" + "true" + "" });
+                db.App.Add(new App() { Name = "Initialize", Val = "true" });
                 db.SaveChanges();
 
                 return View();

@@ -46,7 +46,7 @@ namespace Ser.Logic
         {
             int selected = 0;
             // Only a positive id is used. Null, zero or a negative value leaves selected at 0.
-            if (systemUserId.HasValue && systemUserId > 0 && systemUserId.HasValue)
+            if (systemUserId.HasValue && systemUserId > 0)
             {
                 selected = systemUserId.Value;
             }
@@ -81,7 +81,7 @@ namespace Ser.Logic
             var u = Idb.Users.Find(userId);
             if (u != null)
             {
-                return u.UserName.ToString();
+                return u.UserName;
             }
             else
             {

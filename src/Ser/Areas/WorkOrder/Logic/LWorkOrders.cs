@@ -178,7 +178,7 @@ namespace Ser.Areas.WorkOrder.Logic
             // Page count is rounded up so a partial last page still counts: 19 matching orders
             // with pageSize 5 give 3.8, reported as 4 pages. A pageSize of 0 divides by zero here,
             // so callers must pass a positive size.
-            Double temp = (Double)(Double)allData.Count() / pageSize; // 19 / 5 = 3.8
+            Double temp = (Double)allData.Count() / pageSize; // 19 / 5 = 3.8
             Double total = Math.Ceiling(temp); // 3.8 => 4
 
             // Newest orders first. Ordering must come before Skip/Take, because Entity Framework
@@ -294,8 +294,8 @@ namespace Ser.Areas.WorkOrder.Logic
 
                     if (Model != null)
                     {
-                        Model.Arrival = vm.Arrival == null ? null : vm.Arrival;
-                        Model.Total = vm.Total == null ? null : vm.Total;
+                        Model.Arrival = vm.Arrival;
+                        Model.Total = vm.Total;
                         Model.ForDate = vm.ForDate;
                         Model.FinishedBy = My.GetLoggedUserId();
                         Model.FinishedAt = DateTime.Now;
@@ -520,7 +520,7 @@ namespace Ser.Areas.WorkOrder.Logic
             if (user != null && user > 0)
                 allData = allData.Where(x => x.FinishedBy == user);
 
-            Double temp = (Double)(Double)allData.Count() / pageSize; // 19 / 5 = 3.8
+            Double temp = (Double)allData.Count() / pageSize; // 19 / 5 = 3.8
             Double total = Math.Ceiling(temp); // 3.8 => 4
 
             allData = allData.OrderByDescending(x => x.OrderId);
@@ -561,8 +561,8 @@ namespace Ser.Areas.WorkOrder.Logic
                 Model.ForDate = (vm.ForDate <= DefDate) ? DateTime.Today : vm.ForDate;
 
                 Model.AccessLink = My.GetRandomURL();
-                Model.Arrival = (vm.Arrival == null) ? null : vm.Arrival;
-                Model.Total = (vm.Total == null) ? null : vm.Total;
+                Model.Arrival = vm.Arrival;
+                Model.Total = vm.Total;
                 // Approval is still pending, so its date is the DefDate marker.
                 Model.ApprovedAt = DefDate;
 

@@ -48,8 +48,7 @@ namespace Ser.Areas.WorkOrder.Models.Orders
 
 
 
-        [Display(Name = "Approved", ResourceType = typeof(Ress.Ress 
-))]
+        [Display(Name = "Approved", ResourceType = typeof(Ress.Ress))]
         public bool Approved { get; set; }
         [Display(Name = "ApprovedBy", ResourceType = typeof(Ress.Ress))]
         public string ApprovedBy { get; set; }
