@@ -251,7 +251,7 @@ namespace Ser.Controllers
 
             };
 
-            var adminResult = await UserManager.CreateAsync(user, "<SYSADMIN_PASSWORD>");
+            await UserManager.CreateAsync(user, "<SYSADMIN_PASSWORD>");
             await UserManager.AddToRolesAsync(user.Id, new string[] { "SysAdmin" });
 
         }

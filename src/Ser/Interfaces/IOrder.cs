@@ -13,7 +13,7 @@ namespace Ser.Interfaces
     {
         Order GetSingle(int id);
         OrderWhatWasMade GetSingleWhatWasMade(int id);
-        Order GetByLink(string order);
+        Order GetByLink(string link);
         /// <summary>
         /// Takes an id range given by from and to.
         /// </summary>

@@ -63,10 +63,10 @@ namespace Ser.Logic
         /// Returns null for a blank link or no match; with several matches the first one found is
         /// returned.
         /// </summary>
-        public Order GetByLink(string order)
+        public Order GetByLink(string link)
         {
-            if (!string.IsNullOrWhiteSpace(order))
-                return db.Order.Include(x=>x.Service).Include(x=>x.Partner).Include(x=>x.Made).Include(x=>x.Material).Where(x => x.AccessLink == order).FirstOrDefault();
+            if (!string.IsNullOrWhiteSpace(link))
+                return db.Order.Include(x=>x.Service).Include(x=>x.Partner).Include(x=>x.Made).Include(x=>x.Material).Where(x => x.AccessLink == link).FirstOrDefault();
             else
                 return null;
         }

@@ -83,17 +83,17 @@ namespace Ser.Logic
                  
                     // The date string is parsed with the current culture; this value marks "not
                     // finished" and "not approved" instead of a null date.
-                    DateTime dateTime = DateTime.Parse("1.1.2001");
+                    DateTime defDate = DateTime.Parse("1.1.2001");
                     if (!newModel.FinishedBy.HasValue)
                     {
-                        newModel.FinishedAt = dateTime;
+                        newModel.FinishedAt = defDate;
                     }
                     if (newModel.ApprovedBy == null)
                     {
-                        newModel.ApprovedAt = dateTime;
+                        newModel.ApprovedAt = defDate;
                     }
                     // A missing or placeholder ForDate falls back to today's date.
-                    if (newModel.ForDate <= dateTime)
+                    if (newModel.ForDate <= defDate)
                     {
                         newModel.ForDate = DateTime.Now.Date;
                     }

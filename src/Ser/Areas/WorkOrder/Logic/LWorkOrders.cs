@@ -774,7 +774,7 @@ namespace Ser.Areas.WorkOrder.Logic
                 foreach (var group in grList)
                 {
                     int sId = group.Select(x => x.ServiceId).FirstOrDefault();
-                    decimal arrival = 0;
+                    decimal hours = 0;
                     decimal total = 0;
 
                     List<ListOrdersVM> os = group.Where(x => x.ServiceId == sId).ToList();
@@ -787,7 +787,7 @@ namespace Ser.Areas.WorkOrder.Logic
                             // added.
                             if (item.PriceVM != null && item.PriceVM.Hours > 0)
                             {
-                                arrival += item.PriceVM.Hours;
+                                hours += item.PriceVM.Hours;
                             }
                             if (item.TotalTotal > 0)
                             {
@@ -798,7 +798,7 @@ namespace Ser.Areas.WorkOrder.Logic
                         {
                             ServiceId = sId,
                             ServiceName = lService.GetName(sId),
-                            Hours = arrival,
+                            Hours = hours,
                             Total = total
                         });
                     }
